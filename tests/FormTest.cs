@@ -1,3 +1,6 @@
+//The forms are drawn by one native library that is not safe from several threads at once
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CopyM3U.Tests {
     using System;
     using System.IO;

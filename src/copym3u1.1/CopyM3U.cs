@@ -447,9 +447,10 @@ namespace CopyM3U {
                             if (!Directory.Exists(TextBrowse.Text+file.FolderName)) {
                                 Directory.CreateDirectory(TextBrowse.Text+file.FolderName);
                             }
-                            DestPath = TextBrowse.Text+file.FolderName+"\\";
+                            DestPath = TextBrowse.Text+file.FolderName+Path.DirectorySeparatorChar;
                             Msg = null;
-                            DestPath = DestPath + GetFileName(DestPath, FileUtil.GetFileName(f));
+                            if (file.Rename) DestPath = DestPath + GetFileName(DestPath, FileUtil.GetFileName(f));
+                            else DestPath = DestPath + FileUtil.GetFileName(f);
 
                             if (!File.Exists(DestPath)) {
                                 File.Copy(f,DestPath,false);
@@ -649,11 +650,11 @@ namespace CopyM3U {
 
         private void TextBrowse_Leave(object sender, System.EventArgs e) {
             if (TextBrowse.Text.Length >0) {
-                if (!TextBrowse.Text.EndsWith(@"\")) {
+                if (!TextBrowse.Text.EndsWith(Path.DirectorySeparatorChar.ToString())) {
                     if (TextBrowse.Text.EndsWith(@"/")) {
-                        TextBrowse.Text=TextBrowse.Text.Substring(0,TextBrowse.Text.Length-1)+@"\";
+                        TextBrowse.Text=TextBrowse.Text.Substring(0,TextBrowse.Text.Length-1)+Path.DirectorySeparatorChar;
                     }
-                    else TextBrowse.Text+=@"\";
+                    else TextBrowse.Text+=Path.DirectorySeparatorChar;
                 }
             }
         }
