@@ -45,6 +45,15 @@ namespace CopyM3U.Tests {
         }
 
         [Fact]
+        public void AboutShowsNameAndVersion() {
+            using (AboutBox box = new AboutBox()) {
+                box.Show();
+                Assert.Equal("M3U COPiER", Find<Label>(box, "LabelName").Text);
+                Assert.Equal("Version 1.1", Find<Label>(box, "LabelVersion").Text);
+            }
+        }
+
+        [Fact]
         public void ApplyStoresFolderAndRenameThenSelectsTheNext() {
             M3UFile rock = new M3UFile(Write("rock.m3u")), chill = new M3UFile(Write("chill.m3u"));
             using (MainForm form = Open(rock, chill)) {

@@ -1,7 +1,5 @@
 namespace CopyM3U {
     using System;
-    using System.Drawing;
-    using System.ComponentModel;
     using System.Windows.Forms;
 
     /// <summary>
@@ -12,11 +10,6 @@ namespace CopyM3U {
         private System.Windows.Forms.Label LabelVersion;
         private System.Windows.Forms.Button ButtonOK;
 
-        /// <summary>
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.Container components = null;
-
         public AboutBox() {
             //
             // Required for Windows Form Designer support
@@ -24,21 +17,6 @@ namespace CopyM3U {
             InitializeComponent();
 
             this.LabelVersion.Text = "Version " + Application.ProductVersion;
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                if (components != null) 
-                {
-                    components.Dispose();
-                }
-            }
-            base.Dispose( disposing );
         }
 
         private void InitializeComponent() {

@@ -1,7 +1,5 @@
 namespace CopyM3U {
     using System;
-    using System.Drawing;
-    using System.ComponentModel;
     using System.Windows.Forms;
 
     /// <summary>
@@ -11,11 +9,6 @@ namespace CopyM3U {
         private System.Windows.Forms.ListBox FilesList;
         private System.Windows.Forms.Button ButtonClose;
 
-        /// <summary>
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.Container components = null;
-
         public FileList(M3UFile file) {
             //
             // Required for Windows Form Designer support
@@ -24,21 +17,6 @@ namespace CopyM3U {
 
             this.Text = "Files in " + FileUtil.GetFileName(file.FileName);
             this.FilesList.Items.AddRange(file.Files.ToArray());
-        }
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                if (components != null) 
-                {
-                    components.Dispose();
-                }
-            }
-            base.Dispose( disposing );
         }
 
         private void InitializeComponent() {
