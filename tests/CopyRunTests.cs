@@ -19,12 +19,10 @@ namespace CopyM3U.Tests {
             return playlist;
         }
 
-        //Types the target folder, leaves the box and starts the run, cancelling it at its first file if asked; returns the status box when finished
+        //Types the target folder without its last separator and starts the run as the Enter key does, cancelling it at its first file if asked; returns the status box when finished
         private string Run(MainForm form, bool cancel) {
             TextBox browse = Find<TextBox>(form, "TextBrowse");
             browse.Text = Target;
-            Call(form, "TextBrowse_Leave", EventArgs.Empty);
-            Assert.Equal(Target + Path.DirectorySeparatorChar, browse.Text);
             if (cancel) {
                 Label label = Find<Label>(form, "StatusLabel");
                 label.TextChanged += delegate(object sender, EventArgs e) {
@@ -34,6 +32,7 @@ namespace CopyM3U.Tests {
             Find<Button>(form, "ButtonStart").PerformClick();
             TextBox status = Find<TextBox>(form, "StatusBox");
             PumpUntil(delegate() { return status.Text.Contains("Finished"); });
+            Assert.Equal(Target + Path.DirectorySeparatorChar, browse.Text);
             return status.Text;
         }
 
@@ -50,6 +49,7 @@ namespace CopyM3U.Tests {
                 string status = Run(form, false);
                 Assert.Contains("COPIED: " + Copy("rock", "a.mp3"), status);
                 Assert.Equal(4, status.Split(new string[] { "COPIED: " }, StringSplitOptions.None).Length - 1);
+                Assert.DoesNotContain("COPIED: ", Run(form, false));
             }
             Assert.Equal("b.mp3", File.ReadAllText(Copy("rock", "b.mp3")).Trim());
             Assert.Equal("b.mp3", File.ReadAllText(Copy("0_0_0 - b.mp3")).Trim());

@@ -378,6 +378,7 @@ namespace CopyM3U {
                 this.M3UList.Enabled=false;
             }));
             this.AbortWorkerThread = false;
+            DirFileCounter.Clear();
         }
 
         //Get FileName from Hashtable
@@ -506,6 +507,7 @@ namespace CopyM3U {
             if (TextBrowse.Text.Length == 0 || (TextBrowse.Text.StartsWith("<") && TextBrowse.Text.EndsWith(">"))) {
                 ButtonBrowse_Click(ButtonBrowse,EventArgs.Empty);
             }
+            else TextBrowse_Leave(this,null);
 
             this.StatusBox.Text="";
             this.WorkerThread = new System.Threading.Thread(new System.Threading.ThreadStart(this.RunList));
