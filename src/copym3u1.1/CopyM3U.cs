@@ -449,7 +449,6 @@ namespace CopyM3U {
                                 Directory.CreateDirectory(TextBrowse.Text+file.FolderName);
                             }
                             DestPath = TextBrowse.Text+file.FolderName+Path.DirectorySeparatorChar;
-                            Msg = null;
                             if (file.Rename) DestPath = DestPath + GetFileName(DestPath, FileUtil.GetFileName(f));
                             else DestPath = DestPath + FileUtil.GetFileName(f);
 
@@ -547,9 +546,7 @@ namespace CopyM3U {
 
         private void M3UList_DragDrop(object sender, System.Windows.Forms.DragEventArgs e) {
             try {
-                object FileDrop;
-                FileDrop = e.Data.GetData("FileDrop");
-                string[] FileNames = (string[])FileDrop;
+                string[] FileNames = (string[])e.Data.GetData("FileDrop");
                 AddFiles(FileNames);
             }
             catch {
@@ -560,13 +557,11 @@ namespace CopyM3U {
         private void ButtonDelete_Click(object sender, System.EventArgs e) {
             System.Collections.ArrayList Items = new System.Collections.ArrayList();
             foreach (object o in this.M3UList.SelectedItems) {
-                M3UFile f = (M3UFile) o;
-                Items.Add(f);
+                Items.Add(o);
             }
 
             foreach (object o in Items) {
-                M3UFile f = (M3UFile) o;
-                this.M3UList.Items.Remove(f);
+                this.M3UList.Items.Remove(o);
             }
         }
 
